@@ -27,7 +27,6 @@ typedef int (*EnumProc)(intptr_t hwnd, intptr_t lParam);
 static Window windows[MAX_WINDOWS];
 static int window_count = -1;
 static intptr_t foreground, active, focus;
-static int lock_code, cursor_x, cursor_y, attached_from, attached_to;
 
 static void copy_text(char *to, const char *from, int size)
 {
@@ -110,15 +109,10 @@ static intptr_t remember(intptr_t *slot, intptr_t hwnd)
 intptr_t SetForegroundWindow(intptr_t hwnd) { remember(&foreground, hwnd); return find(hwnd) != NULL; }
 intptr_t SetActiveWindow(intptr_t hwnd) { return remember(&active, hwnd); }
 intptr_t SetFocus(intptr_t hwnd) { return remember(&focus, hwnd); }
-int LockSetForegroundWindow(int code) { lock_code = code; return 1; }
-intptr_t SetCursorPos(int x, int y) { cursor_x = x; cursor_y = y; return 1; }
+int LockSetForegroundWindow(int code) { return 1; }
+intptr_t SetCursorPos(int x, int y) { return 1; }
 
-int AttachThreadInput(int from, int to, int attach)
-{
-    attached_from = attach ? from : 0;
-    attached_to = attach ? to : 0;
-    return from != to;
-}
+int AttachThreadInput(int from, int to, int attach) { return from != to; }
 
 intptr_t BringWindowToTop(intptr_t hwnd)
 {
