@@ -41,7 +41,7 @@ namespace MibeNixExample
                 NativeWin32.GetWindowRect(download, ref rect);
                 Console.WriteLine("  class {0}, at {1},{2} size {3}x{4}", className.szText, rect.left, rect.top, rect.right - rect.left, rect.bottom - rect.top);
 
-                int thread = NativeWin32.GetWindowThreadProcessId(download, 0);
+                int thread = NativeWin32.GetWindowThreadProcessId(download, out _);
                 int self = NativeWin32.GetCurrentThreadId();
                 NativeWin32.AttachThreadInput(self, thread, true);
                 NativeWin32.ShowWindow(download, os.SW_RESTORE);

@@ -117,7 +117,7 @@ namespace MibeNix
         public static extern IntPtr FindWindowEx(IntPtr parent, IntPtr next, IntPtr sClassName, string sWindowTitle);
 
         [DllImport("user32", CharSet = CharSet.Auto)]
-        public static extern int GetWindowThreadProcessId(IntPtr hWnd, int iProcessId);
+        public static extern int GetWindowThreadProcessId(IntPtr hWnd, out int iProcessId);
 
         /// <summary>
         /// Attaching one thread's input to another's lets focus and foreground calls made for a

@@ -1,6 +1,6 @@
 /* Stand-in for Windows' user32.dll, for runs and tests on Linux: a desktop of other programs'
  * windows read from the file named by USER32_DESKTOP, one window a line:
- *   handle parent thread id left top right bottom class caption
+ *   handle parent process thread id left top right bottom class caption
  * The calls that src/NativeWin32.cs declares answer from that table. */
 #include <stdint.h>
 #include <stdio.h>
@@ -19,7 +19,7 @@ typedef struct {
     char *pszText; int cchTextMax, iImage; intptr_t lParam;
 } LVITEM;
 typedef struct {
-    intptr_t handle, parent; int thread, id, alive, visible, count;
+    intptr_t handle, parent; int process, thread, id, alive, visible, count;
     RECT rect; char cls[TEXT_SIZE], text[TEXT_SIZE], items[MAX_ITEMS][TEXT_SIZE];
 } Window;
 typedef int (*EnumProc)(intptr_t hwnd, intptr_t lParam);
@@ -44,9 +44,9 @@ static void load_desktop(void)
         Window *w = &windows[window_count];
         int caption = (int)strcspn(line, "\r\n");
         line[caption] = 0;
-        if (line[0] == '#' || sscanf(line, "%li %li %i %i %i %i %i %i %255s %n", &w->handle, &w->parent,
-                &w->thread, &w->id, &w->rect.left, &w->rect.top, &w->rect.right, &w->rect.bottom,
-                w->cls, &caption) < 9)
+        if (line[0] == '#' || sscanf(line, "%li %li %i %i %i %i %i %i %i %255s %n", &w->handle, &w->parent,
+                &w->process, &w->thread, &w->id, &w->rect.left, &w->rect.top, &w->rect.right, &w->rect.bottom,
+                w->cls, &caption) < 10)
             continue;
         copy_text(w->text, line + caption, TEXT_SIZE);
         if (!w->parent)
@@ -164,9 +164,11 @@ int GetWindowRect(intptr_t hwnd, RECT *rect)
     return w != NULL;
 }
 
-int GetWindowThreadProcessId(intptr_t hwnd, int process_id)
+int GetWindowThreadProcessId(intptr_t hwnd, int *process_id)
 {
     Window *w = find(hwnd);
+    if (w && process_id)
+        *process_id = w->process;
     return w ? w->thread : 0;
 }
 
