@@ -33,14 +33,14 @@ namespace MibeNix
         /// count would let the call write past the marshalled buffer.
         /// </summary>
         [DllImport("user32", CharSet = CharSet.Auto)]
-        public static extern int GetWindowText(IntPtr hWnd, out STRINGBUFFER ClassName, int nMaxCount);
+        public static extern int GetWindowText(IntPtr hWnd, out STRINGBUFFER WindowText, int nMaxCount);
 
         /// <summary>
         /// Same 256-character limit as GetWindowText. This variant reads the stored caption instead
         /// of sending WM_GETTEXT to the window.
         /// </summary>
         [DllImport("user32", CharSet = CharSet.Auto)]
-        public static extern int InternalGetWindowText(IntPtr hWnd, out STRINGBUFFER ClassName, int nMaxCount);
+        public static extern int InternalGetWindowText(IntPtr hWnd, out STRINGBUFFER WindowText, int nMaxCount);
 
         [DllImport("user32", CharSet = CharSet.Auto)]
         public static extern int SetWindowText(IntPtr hWnd, string S);
