@@ -193,7 +193,7 @@ namespace MibeNix
             public int iSubitem;
             public uint iState;
             public int iStateMask;
-            // Text to display when mIMask has LVIF_TEXT
+            // Text to display when iMask has LVIF_TEXT
             // LVIF_TEXT = get text
             // if LVM_GETITEM then must be pointer to a writtable string buffer
             // if LVM_SETITEM then must point to string to set
